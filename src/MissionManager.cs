@@ -39,10 +39,10 @@ public class MissionManager : MonoBehaviour
         public bool Completed;
     }
     /// <summary>
-    /// Per-run counters indexed by data slot; EndGame zeroes every slot. TrackData writes slot 30
-    /// and PickUp writes slot 31, so the array must be longer than 28 or those writes throw.
+    /// Per-run counters indexed by data slot; EndGame zeroes every slot. Slots 0 to 31 are
+    /// written (TrackData 30, CoinCollected 28, PickUp 29 and 31).
     /// </summary>
-    public int[] MissionData = new int[28];
+    public int[] MissionData = new int[32];
     /// <summary>
     /// Progress made this run for each mission slot, kept apart from the saved Progress so
     /// one-level missions can discard it.

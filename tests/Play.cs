@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the program as the host does: fresh engine, the registered scenes, a PlayerPrefs file of
+/// the test's own, the billing stand-in unpaid. Tests run one at a time.
+/// </summary>
+public static class Play
+{
+	public static string Prefs;
+
+	/// <summary>Launches on a new PlayerPrefs file, or on the given one, and runs until the loader is done.</summary>
+	public static void Launch(string prefs = null)
+	{
+		if (prefs == null)
+		{
+			prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+		}
+		Prefs = prefs;
+		Engine.Reset(prefs);
+		GoogleIAB.payForTests(false);
+		Scenes.Register();
+		Engine.LoadScene("Loading");
+		Engine.Run(0.5f);
+	}
+
+	/// <summary>Writes keys into the saved prefs, then launches again on them.</summary>
+	public static void Relaunch(Action change = null)
+	{
+		change?.Invoke();
+		PlayerPrefs.Save();
+		Launch(Prefs);
+	}
+
+	/// <summary>Waits for "tap to start", taps anywhere and waits for the run to begin.</summary>
+	public static void StartRun()
+	{
+		Engine.Run(6.5f);
+		Engine.Hold(0.5f, 0.5f, 0.02f);
+		Engine.Run(0.4f);
+	}
+
+	/// <summary>Ends a run at once, waits out the end screen, then taps its OK: the main menu.</summary>
+	public static void ToMainMenu()
+	{
+		Player.Instance.GetDamage(100000);
+		Engine.Run(4);
+		Assert.True(Engine.Tap("EndGameOk"));
+		Engine.Run(1);
+	}
+
+	public static GameObject Find(string name) => Engine.Find(name);
+
+	/// <summary>What the program prints while the action runs.</summary>
+	public static string Output(Action action)
+	{
+		TextWriter old = Console.Out;
+		var sw = new StringWriter();
+		Console.SetOut(sw);
+		try { action(); }
+		finally { Console.SetOut(old); }
+		return sw.ToString();
+	}
+}

@@ -159,9 +159,6 @@ public class BuyWeaponsMenu : MonoBehaviour {
                             } else {
                                 UpgradeFirstMessage.SetActive (true);
                             }
-
-                            // This BuyWeapon(9) call runs whether or not the earlier check passed.
-                            UpgradeManager.Instance.BuyWeapon (9);
                         }
                     } else if (targetObject.gameObject.name == "CloseButton") {
                         if (Input.touches [i].phase == TouchPhase.Ended) {

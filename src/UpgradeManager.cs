@@ -63,6 +63,7 @@ public class UpgradeManager : MonoBehaviour {
 		// DamageLevel and HealthLevel must already be loaded before this call.
 		DamageMod = 1+DamageLevel*DamageIncrease;
 		HealthMod = 1+HealthLevel*HealthIncrease;
+		Player.Instance.Health = Player.Instance.BaseHealth*HealthMod;
 	}
 	
 	public void BuyWeapon(int index){

@@ -1,0 +1,51 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Issue 5: the health upgrade after a launch, weapon 9's lock.</summary>
+public class SlipTests
+{
+	[Fact]
+	public void BoughtHealthLevelKeepsTheLargerMaximumAfterANewLaunch()
+	{
+		Play.Launch();
+		Play.Relaunch(() => PlayerPrefs.SetInt("Money", 1000));
+		Play.StartRun();
+		Play.ToMainMenu();
+		Engine.Tap("UpgradeShop");
+		Engine.Run(1.1f);
+		Assert.True(Engine.Tap("Health"));
+
+		Play.Relaunch();
+		Play.StartRun();
+		Assert.Equal(120f, Player.Instance.Health, 3);
+		Assert.Equal(120f, Player.Instance.currentHealth, 3);
+	}
+
+	[Fact]
+	public void WeaponNineStaysLockedUntilZeroToEightAreOwnedWhateverTheMoney()
+	{
+		Play.Launch();
+		Play.Relaunch(() =>
+		{
+			PlayerPrefs.SetInt("Money", 1000000);
+			for (int i = 1; i < 8; i++) PlayerPrefs.SetInt("Weapon" + i, 1);
+		});
+		Play.StartRun();
+		Play.ToMainMenu();
+		Engine.Tap("UpgradeShop");
+		Engine.Run(1.1f);
+		Engine.Tap("BuyWeaponsButton");
+		Engine.Run(1.1f);
+		int money = GameManager.Instance.Money;
+		Assert.True(Engine.Tap("9"));
+		Assert.True(Play.Find("UpgradeFirst").activeSelf);
+		Assert.Equal(0, UpgradeManager.Instance.Weapons[9]);
+		Assert.Equal(money, GameManager.Instance.Money);
+
+		Engine.Run(1.1f);
+		Assert.True(Engine.Tap("8"));
+		Assert.True(Engine.Tap("9"));
+		Assert.Equal(1, UpgradeManager.Instance.Weapons[9]);
+		Assert.Equal(9, PlayerPrefs.GetInt("Default"));
+	}
+}

@@ -70,7 +70,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Finds the overlapping pairs where at least one object has a Rigidbody2D and the layers meet,
-		/// then sends OnTriggerEnter2D on the first frame of a contact and OnTriggerStay2D after.
+		/// then sends OnTriggerEnter2D on the first frame of a contact and OnTriggerStay2D after, while
+		/// both objects are still active.
 		/// </summary>
 		internal static void Step()
 		{

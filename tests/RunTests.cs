@@ -99,4 +99,249 @@ public class RunTests
 			Engine.Run(0.5f);
 		}
 	}
+
+	static GameObject Drop(string name, Vector3 at)
+	{
+		GameObject d = Play.Find(name);
+		d.transform.position = at;
+		d.SetActive(true);
+		Engine.Frame();
+		return d;
+	}
+
+	[Fact]
+	public void CoinsAndTheFiveDropsDoWhatTheyAre()
+	{
+		QuietRun();
+		Vector3 ship = Ship.transform.position;
+		GameObject[] coins = Gm.Enemy_0[0].GetComponent<Enemy>().Coins;
+		coins[0].transform.position = ship;
+		coins[0].SetActive(true);
+		coins[1].transform.position = ship + new Vector3(1.1f, 0, 0);
+		coins[1].SetActive(true);
+		Engine.Run(1.5f);
+		Assert.Equal(2, Gm.Coins);
+		Assert.Equal(2, Data[28]);
+
+		Drop("Missiles", ship);
+		Assert.Equal(3, Ship.currentWeapon);
+		Assert.Contains(Play.Find("PickupTexts").transform.Cast<Transform>(), t => t.gameObject.activeSelf && t.GetComponent<TextMesh>().text == "Missiles");
+
+		Ship.currentHealth = 50;
+		Drop("Health Pack", ship);
+		Assert.Equal(80, Ship.currentHealth);
+		Drop("Health Pack", ship);
+		Assert.Equal(100, Ship.currentHealth);
+
+		Drop("Shield", ship);
+		Assert.True(Ship.shielded);
+		Ship.GetDamage(30);
+		Assert.Equal(100, Ship.currentHealth);
+		Engine.Run(4.1f);
+		Assert.True(Ship.ShieldObject.GetComponent<Flashing>().enabled);
+		Engine.Run(1);
+		Assert.False(Ship.shielded);
+		Assert.False(Ship.ShieldObject.activeSelf);
+
+		Drop("Slow Motion", ship);
+		Engine.Run(1);
+		Assert.Equal(0.5f, Time.timeScale);
+		Engine.Run(8);
+		Assert.Equal(1, Time.timeScale);
+
+		GameObject a = Dummy(0, 2, 1, 100), b = Dummy(1, 3, -1, 100);
+		Drop("Atom Bomb", ship);
+		Assert.False(a.activeSelf || b.activeSelf);
+		Assert.Equal(2, Data[31]);
+		Assert.Equal(1, Data[5]);
+		Assert.NotEqual(0, Camera.main.transform.position.y);
+	}
+
+	[Fact]
+	public void NearMissCountsOnlyWhileATypeTwentySixMissionIsOpenAndUnshielded()
+	{
+		Play.Launch();
+		Play.Relaunch(() => { PlayerPrefs.SetInt("M02", 26); PlayerPrefs.SetInt("M32", 10); });
+		Play.StartRun();
+		Gm.EnemySpawnDistance = 1e9f;
+		Dummy(0, 0.9f, 0.6f, 100);
+		Engine.Frame();
+		Assert.Equal(1, Data[26]);
+		Assert.True(AnyActive(Play.Find("NearMissIndicators").transform));
+		Assert.True(SoundManager.Instance.NearMissSound.isPlaying);
+
+		Drop("Shield", Ship.transform.position);
+		Dummy(1, 0.9f, -0.6f, 100);
+		Engine.Frame();
+		Assert.Equal(1, Data[26]);
+
+		MissionManager.Instance.CurrentMissions[2].MissionTypeIndex = 0;
+		Engine.Run(5.1f);
+		Dummy(2, 0.9f, 0.6f, 100);
+		Engine.Frame();
+		Assert.Equal(1, Data[26]);
+	}
+
+	[Fact]
+	public void SceneryScrollsWithGameSpeedAndTheLinesShowOnlyDuringARun()
+	{
+		Play.Launch();
+		Engine.Run(2);
+		Transform stars = Play.Find("StarGroup_0").transform;
+		float starX = stars.position.x;
+		Play.StartRun();
+		Gm.EnemySpawnDistance = 1e9f;
+		Assert.True(stars.position.x < starX);
+		Transform back = Play.Find("Background_0").transform;
+		float backX = back.position.x;
+		Assert.True(Play.Find("Line_500").activeSelf);
+		Engine.Run(8);
+		Assert.Equal(backX - 0.1f * Gm.Distance, back.position.x, 0.05f);
+		GameObject planet = Play.Find("PlanetGroup").transform.Cast<Transform>().First(p => p.gameObject.activeSelf).gameObject;
+		Assert.NotEqual(Quaternion.identity, planet.transform.rotation);
+		Engine.Run(10);
+		Assert.False(planet.activeSelf && planet.transform.position.x < -10);
+		Ship.GetDamage(1000);
+		Engine.Run(1);
+		Assert.False(Play.Find("Line_500").activeSelf);
+	}
+
+	static Transform Pool(int sound) => SoundManager.Instance.SoundTypes[sound];
+
+	[Fact]
+	public void PauseFreezesResumeRestoresRetryAndExitSaveMissionsTogglesFlipKeys()
+	{
+		QuietRun();
+		Dummy(0, 2, 0).GetComponent<Enemy>().Die();
+		Drop("Slow Motion", Ship.transform.position);
+		Engine.Run(1);
+		Assert.True(Engine.Tap("PauseButton"));
+		Assert.Equal(0, Time.timeScale);
+		Assert.False(Gm.isPlaying);
+		Assert.Equal("kill 180 enemies (179 left)", Play.Find("PauseMission_2").GetComponent<TextMesh>().text);
+		Assert.True(Engine.Tap("MusicButton"));
+		Assert.True(Engine.Tap("FxButton"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Music"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Fx"));
+		Assert.Equal(0, SoundManager.Instance.TheMusic.volume);
+		Assert.True(Engine.Tap("MusicButton"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Music"));
+
+		Assert.True(Engine.Tap("Resume"));
+		Assert.Equal(0.5f, Time.timeScale);
+		Assert.True(Gm.isPlaying);
+		Assert.False(Play.Find("PausePanel").activeSelf);
+
+		Engine.Tap("PauseButton");
+		Assert.True(Engine.Tap("Retry"));
+		Engine.Run(0.2f);
+		Assert.Equal(1, PlayerPrefs.GetInt("M22"));
+		Assert.Equal(1, Time.timeScale);
+		Assert.True(Gm.Distance < 0.5f);
+		Assert.True(Gm.isPlaying);
+
+		Dummy(1, 2, 0).GetComponent<Enemy>().Die();
+		Engine.Tap("PauseButton");
+		Assert.True(Engine.Tap("ExitGame"));
+		Assert.Equal(2, PlayerPrefs.GetInt("M22"));
+		Assert.True(Play.Find("MainMenu").activeSelf);
+		Assert.False(Ship.gameObject.activeSelf);
+		Assert.Equal(1, Time.timeScale);
+	}
+
+	[Fact]
+	public void DeathExplodesClearsSavesTheBestAndTheEndScreenPaysTheTotal()
+	{
+		QuietRun();
+		GameObject other = Dummy(1, 3, 1, 100);
+		Dummy(0, 2, 0).GetComponent<Enemy>().Die();
+		Gm.Coins = 7;
+		int money = Gm.Money;
+		Gm.Distance = 12.34f;
+		Ship.GetDamage(1000);
+		Assert.True(Ship.Explosions[0].activeSelf);
+		Engine.Frame();
+		Assert.NotEqual(0, Camera.main.transform.position.y);
+		Engine.Run(0.3f);
+		Assert.False(other.activeSelf);
+		Assert.Equal(246, PlayerPrefs.GetInt("Best"));
+		string[] names = { "EndDistance", "EndKills", "EndCoins", "EndTotal" };
+		string[] shown = { "246", "1", "7", "39" };
+		for (int i = 0; i < 4; i++)
+		{
+			Engine.Run(0.5f);
+			Assert.Equal(shown[i], Play.Find(names[i]).GetComponent<TextMesh>().text);
+			if (i < 3) Assert.Equal("", Play.Find(names[i + 1]).GetComponent<TextMesh>().text);
+		}
+		Engine.Run(1);
+		Assert.Equal(money + 39, Gm.Money);
+		Assert.True(Play.Find("EndGameOk").activeSelf);
+		Assert.Contains("Money\ti\t" + (money + 39), System.IO.File.ReadAllText(Play.Prefs));
+	}
+
+	[Fact]
+	public void ACompletedMissionPaysItsPopupAndIsReplacedFromTheMissingGroupAfterTheRun()
+	{
+		Play.Launch();
+		Play.Relaunch(() => { PlayerPrefs.SetInt("M02", 28); PlayerPrefs.SetInt("M32", 1); });
+		Play.StartRun();
+		Gm.EnemySpawnDistance = 1e9f;
+		int money = Gm.Money;
+		GameObject coin = Gm.Enemy_0[0].GetComponent<Enemy>().Coins[0];
+		coin.transform.position = Ship.transform.position;
+		coin.SetActive(true);
+		Engine.Run(0.5f);
+		Assert.Equal("collect 1 coins", Play.Find("MissionPopupText").GetComponent<TextMesh>().text);
+		int reward = Gm.Money - money;
+		Assert.InRange(reward, 1000, 2000);
+		Assert.Equal(0, reward % 100);
+		Assert.Equal(reward.ToString(), Play.Find("MissionPopupReward").GetComponent<TextMesh>().text);
+
+		Engine.Run(2);
+		Ship.GetDamage(1000);
+		Engine.Run(0.5f);
+		Assert.True(Play.Find("MissionMenu").activeSelf);
+		Engine.Run(3);
+		MissionManager.CurrentMission replaced = MissionManager.Instance.CurrentMissions[2];
+		Assert.Equal(3, MissionManager.Instance.MissionTypes[replaced.MissionTypeIndex].MissionTypeNr);
+		Assert.False(replaced.Completed);
+		Assert.Equal(replaced.MissionTypeIndex, PlayerPrefs.GetInt("M02"));
+		Assert.Equal(1, PlayerPrefs.GetInt("M20"));
+		Assert.Equal(0, PlayerPrefs.GetInt("M21"));
+		Assert.True(Engine.Tap("OkButton"));
+		Assert.True(Play.Find("EndGame").activeSelf);
+		Assert.False(Play.Find("MissionMenu").activeSelf);
+	}
+
+	[Fact]
+	public void SoundsPlayFromThePoolsFollowTheTogglesSlowMotionAndPause()
+	{
+		QuietRun();
+		Engine.Hold(0.8f, 0.5f, 0.3f);
+		Assert.True(AnyActive(Pool(0)));
+		Dummy(0, 2, 1).GetComponent<Enemy>().Die();
+		Assert.True(AnyActive(Pool(10)));
+		Drop("Double Gun", Ship.transform.position);
+		Assert.True(AnyActive(Pool(12)));
+
+		Drop("Slow Motion", Ship.transform.position);
+		Engine.Run(1);
+		Assert.Equal(0.5f, SoundManager.Instance.TheMusic.pitch);
+		Engine.Tap("PauseButton");
+		Engine.Frame();
+		Assert.True(SoundManager.Instance.ButtonSound.isPlaying);
+		Assert.False(SoundManager.Instance.TheMusic.isPlaying);
+		Engine.Tap("Resume");
+		Engine.Frame();
+		Assert.True(SoundManager.Instance.TheMusic.isPlaying);
+		Assert.Equal(1, SoundManager.Instance.TheMusic.volume);
+
+		SoundManager.Instance.MuteMusic();
+		SoundManager.Instance.MuteFx();
+		Dummy(1, 2, 1).GetComponent<Enemy>().Die();
+		Engine.Frame();
+		Assert.Equal(0, SoundManager.Instance.TheMusic.volume);
+		AudioSource boom = Pool(10).Cast<Transform>().First(t => t.gameObject.activeSelf).GetComponent<AudioSource>();
+		Assert.Equal(0, boom.volume);
+	}
 }

@@ -45,7 +45,7 @@ public class RunTests
 		{
 			Ship.GetWeapon(n);
 			int kills = Data[0];
-			GameObject target = Dummy(0, 2, -0.2f);
+			GameObject target = Dummy(0, n == 5 ? 1 : 2, -0.2f);
 			Engine.Hold(0.8f, 0.5f, 2);
 			Assert.False(target.activeSelf, "weapon " + n);
 			Assert.Equal(kills + 1, Data[0]);

@@ -8,8 +8,7 @@ public class MenuTests
 	[Fact]
 	public void FirstLaunchWritesDefaultsOnceAndLoadsTheGame()
 	{
-		Play.Prefs = System.IO.Path.GetTempFileName();
-		Engine.Reset(Play.Prefs);
+		Play.Fresh();
 		Scenes.Register();
 		Engine.LoadScene("Loading");
 		Transform bar = Play.Find("ProgressBar").transform;

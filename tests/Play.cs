@@ -16,16 +16,20 @@ public static class Play
 	/// <summary>Launches on a new PlayerPrefs file, or on the given one, and runs until the loader is done.</summary>
 	public static void Launch(string prefs = null)
 	{
-		if (prefs == null)
-		{
-			prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
-		}
-		Prefs = prefs;
-		Engine.Reset(prefs);
+		if (prefs == null) Fresh();
+		else Engine.Reset(prefs);
 		GoogleIAB.payForTests(false);
 		Scenes.Register();
 		Engine.LoadScene("Loading");
 		Engine.Run(0.5f);
+	}
+
+	/// <summary>A fresh engine on a new, empty PlayerPrefs file.</summary>
+	public static void Fresh()
+	{
+		Prefs = Path.Combine(Path.GetTempPath(), "space-shooter-tests-prefs.txt");
+		File.Delete(Prefs);
+		Engine.Reset(Prefs);
 	}
 
 	/// <summary>Writes keys into the saved prefs, then launches again on them.</summary>

@@ -13,7 +13,7 @@ public class LaserBeam : MonoBehaviour
 			if (col.gameObject.tag == "Enemy")
 			{
 				// Damage is a per-second rate scaled by this frame's time.
-				col.gameObject.GetComponent<Enemy>().GetDamage(Damage*Time.deltaTime*UpgradeManager.Instance.DamageMod, 5);
+				col.gameObject.GetComponent<Enemy>().GetDamage(Damage*Time.deltaTime*UpgradeManager.Instance.DamageMod, 4);
 			}
 		}
 		else

@@ -44,11 +44,14 @@ public class RunTests
 		for (int n = 0; n < 10; n++)
 		{
 			Ship.GetWeapon(n);
-			int kills = Data[0];
+			int kills = Data[0], byWeapon = Data[14 + n];
 			GameObject target = Dummy(0, n == 5 ? 1 : 2, -0.2f);
 			Engine.Hold(0.8f, 0.5f, 2);
 			Assert.False(target.activeSelf, "weapon " + n);
 			Assert.Equal(kills + 1, Data[0]);
+			if (n > 0) Assert.True(Data[14 + n] > byWeapon, "kill slot of weapon " + n);
+			foreach (Transform pool in Play.Find("PlayerShots").transform)
+				foreach (Transform shot in pool) shot.gameObject.SetActive(false);
 		}
 
 		Ship.GetWeapon(4);

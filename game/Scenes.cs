@@ -83,8 +83,9 @@ public static class Scenes
 		cam.tag = "MainCamera";
 		cam.orthographicSize = 3.2f;
 		GameObject save = Obj("SaveManager");
-		save.AddComponent<SaveManager>().ProgressBar = Obj("ProgressBar", save.transform, -2.5f, -2f).transform;
-		Sprite(save.GetComponent<SaveManager>().ProgressBar.gameObject);
+		GameObject bar = Obj("ProgressBar", save.transform, -2.5f, -2f);
+		Sprite(bar);
+		save.AddComponent<SaveManager>().ProgressBar = bar.transform;
 	}
 
 	static void BuildGame()
@@ -601,8 +602,7 @@ public static class Scenes
 	static GameObject BuildBoss(Transform parent, Transform shots, GameObject[] explosions, GameObject[] coins, GameObject[] drops)
 	{
 		GameObject o = Obj("EnemyBoss", parent, 4, 0, 0, false);
-		o.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
-		o.layer = EnemyLayer;
+		Collider<BoxCollider2D>(o, EnemyLayer).size = new Vector2(1.5f, 1.5f);
 		Body(o);
 		EnemyBoss b = o.AddComponent<EnemyBoss>();
 		b.Spr = Sprite(o);

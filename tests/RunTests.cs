@@ -101,6 +101,20 @@ public class RunTests
 			foreach (GameObject e in pools[type]) e.SetActive(false);
 			Engine.Run(0.5f);
 		}
+
+		EnemyBoss boss = Gm.EnemyBoss[0].GetComponent<EnemyBoss>();
+		boss.gameObject.SetActive(true);
+		float x = boss.transform.position.x;
+		Engine.Run(1);
+		Assert.True(boss.transform.position.x < x);
+		Assert.True(AnyActive(boss.weaponScript.Bullets[0].transform));
+		int bosses = Data[23];
+		foreach (GameObject o in boss.Coins.Concat(boss.Explosions)) o.SetActive(false);
+		boss.GetDamage(1000, 0);
+		Assert.False(boss.gameObject.activeSelf);
+		Assert.Equal(bosses + 1, Data[23]);
+		Assert.Contains(boss.Explosions, e => e.activeSelf);
+		Assert.Contains(boss.Coins, c => c.activeSelf);
 	}
 
 	static GameObject Drop(string name, Vector3 at)

@@ -75,12 +75,11 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Step()
 		{
-			foreach (Collider2D c in Active(-1))
+			foreach (Rigidbody2D body in Engine.bodies)
 			{
-				Rigidbody2D body = c.GetComponent<Rigidbody2D>();
-				if (body == null || body.isKinematic) continue;
+				if (body.isKinematic || !body.gameObject.activeInHierarchy) continue;
 				body.velocity = new Vector2(body.velocity.x + gravity.x * body.gravityScale * Time.deltaTime, body.velocity.y + gravity.y * body.gravityScale * Time.deltaTime);
-				c.transform.position += (Vector3)body.velocity * Time.deltaTime;
+				body.transform.position += (Vector3)body.velocity * Time.deltaTime;
 			}
 			List<Collider2D> all = Active(-1);
 			var now = new HashSet<(Collider2D, Collider2D)>();

@@ -82,6 +82,7 @@ namespace UnityEngine
 				body.transform.position += (Vector3)body.velocity * Time.deltaTime;
 			}
 			List<Collider2D> all = Active(-1);
+			var withBody = new HashSet<Collider2D>(all.FindAll(c => c.GetComponent<Rigidbody2D>() != null));
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			var contacts = new List<(Collider2D, Collider2D, bool)>();
 			for (int i = 0; i < all.Count; i++)
@@ -89,7 +90,7 @@ namespace UnityEngine
 				{
 					Collider2D a = all[i], b = all[j];
 					if (a.gameObject == b.gameObject || ignored[a.gameObject.layer, b.gameObject.layer]) continue;
-					if (a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null) continue;
+					if (!withBody.Contains(a) && !withBody.Contains(b)) continue;
 					if (!Overlap(a, b)) continue;
 					now.Add((a, b));
 					contacts.Add((a, b, touching.Contains((a, b))));

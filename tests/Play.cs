@@ -57,6 +57,20 @@ public static class Play
 		Engine.Run(1);
 	}
 
+	/// <summary>No random enemies from here on.</summary>
+	public static void NoSpawns() => GameManager.Instance.EnemySpawnDistance = 1e9f;
+
+	/// <summary>A still, silent enemy from pool 0 that drops no pickup, offset from the ship.</summary>
+	public static GameObject Dummy(int index, float dx, float dy, float health = 0.5f)
+	{
+		GameObject o = GameManager.Instance.Enemy_0[index];
+		Enemy e = o.GetComponent<Enemy>();
+		e.Speed = 0; e.VerticalSpeed = 0; e.Shooting = false; e.Health = health; e.MaxY = 0.25f; e.WeaponDropRate = -1;
+		o.transform.position = Player.Instance.transform.position + new Vector3(dx, dy + 0.25f, 0);
+		o.SetActive(true);
+		return o;
+	}
+
 	public static GameObject Find(string name) => Engine.Find(name);
 
 	/// <summary>What the program prints while the action runs.</summary>

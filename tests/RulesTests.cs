@@ -22,27 +22,16 @@ public class RulesTests
 		Assert.Equal(speed, gm.GameSpeed, 0.001f);
 	}
 
-	static Enemy Still(int index, float dx)
-	{
-		GameObject o = GameManager.Instance.Enemy_0[index];
-		Enemy e = o.GetComponent<Enemy>();
-		e.Speed = 0; e.VerticalSpeed = 0; e.Shooting = false; e.Health = 2;
-		o.transform.position = Player.Instance.transform.position + new Vector3(dx, 0.25f, 0);
-		e.MaxY = 0.25f;
-		o.SetActive(true);
-		return e;
-	}
-
 	[Fact]
 	public void DamageHurtsTheUnshieldedShipOnlyAndScalesWithTheUpgrade()
 	{
 		Play.Launch();
 		Play.StartRun();
-		GameManager.Instance.EnemySpawnDistance = 1e9f;
+		Play.NoSpawns();
 		Player ship = Player.Instance;
 		int[] data = MissionManager.Instance.MissionData;
 
-		Still(0, 0);
+		Play.Dummy(0, 0, 0, 2);
 		Engine.Frame();
 		Assert.Equal(80, ship.currentHealth);
 		Assert.Equal(0.8f, ship.HealthBar.localScale.x, 0.001f);
@@ -51,13 +40,13 @@ public class RulesTests
 
 		ship.GetShield();
 		Engine.Frame();
-		Still(1, 0);
+		Play.Dummy(1, 0, 0, 2);
 		Engine.Frame();
 		Assert.Equal(80, ship.currentHealth);
 		Assert.Equal(1, data[24]);
 
 		UpgradeManager.Instance.DamageMod = 1.2f;
-		Enemy target = Still(2, 3);
+		Enemy target = Play.Dummy(2, 3, 0, 2).GetComponent<Enemy>();
 		target.GetDamage(0.9f, 2);
 		Assert.True(target.gameObject.activeSelf);
 		Assert.True(target.Spr.color.g < 0.5f);

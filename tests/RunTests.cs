@@ -14,18 +14,7 @@ public class RunTests
 	{
 		Play.Launch();
 		Play.StartRun();
-		Gm.EnemySpawnDistance = 1e9f;
-	}
-
-	/// <summary>A still, silent enemy from pool 0, offset from the ship.</summary>
-	static GameObject Dummy(int index, float dx, float dy, float health = 0.5f)
-	{
-		GameObject o = Gm.Enemy_0[index];
-		Enemy e = o.GetComponent<Enemy>();
-		e.Speed = 0; e.VerticalSpeed = 0; e.Shooting = false; e.Health = health; e.MaxY = 0.25f;
-		o.transform.position = Ship.transform.position + new Vector3(dx, dy + 0.25f, 0);
-		o.SetActive(true);
-		return o;
+		Play.NoSpawns();
 	}
 
 	static bool AnyActive(Transform group) => group.Cast<Transform>().Any(t => t.gameObject.activeSelf);
@@ -45,7 +34,7 @@ public class RunTests
 		{
 			Ship.GetWeapon(n);
 			int kills = Data[0], byWeapon = Data[14 + n];
-			GameObject target = Dummy(0, n == 5 ? 1 : 2, -0.2f);
+			GameObject target = Play.Dummy(0, n == 5 ? 1 : 2, -0.2f);
 			Engine.Hold(0.8f, 0.5f, 2);
 			Assert.False(target.activeSelf, "weapon " + n);
 			Assert.Equal(kills + 1, Data[0]);
@@ -84,15 +73,15 @@ public class RunTests
 			}
 			Assert.True(enemy != null, "type " + type);
 			Assert.InRange(enemy.transform.position.x, 4.8f, 5.2f);
-			Gm.EnemySpawnDistance = 1e9f;
+			Play.NoSpawns();
 			enemy.GetComponent<Enemy>().VerticalSpeed = 0;
 			Ship.transform.position = new Vector3(-3, enemy.transform.position.y, 0);
 			Ship.currentHealth = Ship.Health;
 			bool fired = false;
+			Weapon w = enemy.GetComponent<Enemy>().weaponScript;
 			for (int i = 0; i < 250 && Ship.currentHealth == Ship.Health; i++)
 			{
 				Engine.Frame();
-				Weapon w = enemy.GetComponent<Enemy>().weaponScript;
 				fired |= w.Laser ? w.Beam.activeSelf : AnyActive(w.Bullets[0].transform);
 			}
 			Assert.True(fired, "type " + type);
@@ -166,7 +155,7 @@ public class RunTests
 		Engine.Run(8);
 		Assert.Equal(1, Time.timeScale);
 
-		GameObject a = Dummy(0, 2, 1, 100), b = Dummy(1, 3, -1, 100);
+		GameObject a = Play.Dummy(0, 2, 1, 100), b = Play.Dummy(1, 3, -1, 100);
 		Drop("Atom Bomb", ship);
 		Assert.False(a.activeSelf || b.activeSelf);
 		Assert.Equal(2, Data[31]);
@@ -180,21 +169,21 @@ public class RunTests
 		Play.Launch();
 		Play.Relaunch(() => { PlayerPrefs.SetInt("M02", 26); PlayerPrefs.SetInt("M32", 10); });
 		Play.StartRun();
-		Gm.EnemySpawnDistance = 1e9f;
-		Dummy(0, 0.9f, 0.6f, 100);
+		Play.NoSpawns();
+		Play.Dummy(0, 0.9f, 0.6f, 100);
 		Engine.Frame();
 		Assert.Equal(1, Data[26]);
 		Assert.True(AnyActive(Play.Find("NearMissIndicators").transform));
 		Assert.True(SoundManager.Instance.NearMissSound.isPlaying);
 
 		Drop("Shield", Ship.transform.position);
-		Dummy(1, 0.9f, -0.6f, 100);
+		Play.Dummy(1, 0.9f, -0.6f, 100);
 		Engine.Frame();
 		Assert.Equal(1, Data[26]);
 
 		MissionManager.Instance.CurrentMissions[2].MissionTypeIndex = 0;
 		Engine.Run(5.1f);
-		Dummy(2, 0.9f, 0.6f, 100);
+		Play.Dummy(2, 0.9f, 0.6f, 100);
 		Engine.Frame();
 		Assert.Equal(1, Data[26]);
 	}
@@ -207,7 +196,7 @@ public class RunTests
 		Transform stars = Play.Find("StarGroup_0").transform;
 		float starX = stars.position.x;
 		Play.StartRun();
-		Gm.EnemySpawnDistance = 1e9f;
+		Play.NoSpawns();
 		Assert.True(stars.position.x < starX);
 		Transform back = Play.Find("Background_0").transform;
 		float backX = back.position.x;
@@ -229,7 +218,7 @@ public class RunTests
 	public void PauseFreezesResumeRestoresRetryAndExitSaveMissionsTogglesFlipKeys()
 	{
 		QuietRun();
-		Dummy(0, 2, 0).GetComponent<Enemy>().Die();
+		Play.Dummy(0, 2, 0).GetComponent<Enemy>().Die();
 		Drop("Slow Motion", Ship.transform.position);
 		Engine.Run(1);
 		Assert.True(Engine.Tap("PauseButton"));
@@ -257,7 +246,7 @@ public class RunTests
 		Assert.True(Gm.Distance < 0.5f);
 		Assert.True(Gm.isPlaying);
 
-		Dummy(1, 2, 0).GetComponent<Enemy>().Die();
+		Play.Dummy(1, 2, 0).GetComponent<Enemy>().Die();
 		Engine.Tap("PauseButton");
 		Assert.True(Engine.Tap("ExitGame"));
 		Assert.Equal(2, PlayerPrefs.GetInt("M22"));
@@ -270,8 +259,8 @@ public class RunTests
 	public void DeathExplodesClearsSavesTheBestAndTheEndScreenPaysTheTotal()
 	{
 		QuietRun();
-		GameObject other = Dummy(1, 3, 1, 100);
-		Dummy(0, 2, 0).GetComponent<Enemy>().Die();
+		GameObject other = Play.Dummy(1, 3, 1, 100);
+		Play.Dummy(0, 2, 0).GetComponent<Enemy>().Die();
 		Gm.Coins = 7;
 		int money = Gm.Money;
 		Gm.Distance = 12.34f;
@@ -302,7 +291,7 @@ public class RunTests
 		Play.Launch();
 		Play.Relaunch(() => { PlayerPrefs.SetInt("M02", 28); PlayerPrefs.SetInt("M32", 1); });
 		Play.StartRun();
-		Gm.EnemySpawnDistance = 1e9f;
+		Play.NoSpawns();
 		int money = Gm.Money;
 		GameObject coin = Gm.Enemy_0[0].GetComponent<Enemy>().Coins[0];
 		coin.transform.position = Ship.transform.position;
@@ -336,7 +325,7 @@ public class RunTests
 		QuietRun();
 		Engine.Hold(0.8f, 0.5f, 0.3f);
 		Assert.True(AnyActive(Pool(0)));
-		Dummy(0, 2, 1).GetComponent<Enemy>().Die();
+		Play.Dummy(0, 2, 1).GetComponent<Enemy>().Die();
 		Assert.True(AnyActive(Pool(10)));
 		Drop("Double Gun", Ship.transform.position);
 		Assert.True(AnyActive(Pool(12)));
@@ -355,7 +344,7 @@ public class RunTests
 
 		SoundManager.Instance.MuteMusic();
 		SoundManager.Instance.MuteFx();
-		Dummy(1, 2, 1).GetComponent<Enemy>().Die();
+		Play.Dummy(1, 2, 1).GetComponent<Enemy>().Die();
 		Engine.Frame();
 		Assert.Equal(0, SoundManager.Instance.TheMusic.volume);
 		AudioSource boom = Pool(10).Cast<Transform>().First(t => t.gameObject.activeSelf).GetComponent<AudioSource>();

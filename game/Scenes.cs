@@ -539,7 +539,7 @@ public static class Scenes
 		Bomb b = o.AddComponent<Bomb>();
 		b.Spr = Sprite(o);
 		b.Speed = enemyShot ? -1.5f : 2; b.WeaponId = 5; b.EnemyBullet = enemyShot; b.Enemy = enemy; b.Damage = enemyShot ? 10 : 3;
-		b.PlayerPos = new Vector3(0.3f, -0.2f, 0); b.minRotation = -10; b.maxRotation = 10; b.ExplosionTime = 0.1f;
+		b.PlayerPos = new Vector3(0.3f, -0.2f, 0); b.RandomRotation = true; b.minRotation = -10; b.maxRotation = 10; b.ExplosionTime = 0.1f;
 		b.ExplosionObjects = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 		{

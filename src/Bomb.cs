@@ -38,7 +38,10 @@ public class Bomb : MonoBehaviour
         {
             transform.position = Enemy.transform.position;
         }
-        speedVector = Quaternion.AngleAxis(UnityEngine.Random.Range(minRotation,maxRotation), Vector3.forward) * new Vector3(Speed, 0, 0);
+        if (RandomRotation == true)
+        {
+            speedVector = Quaternion.AngleAxis(UnityEngine.Random.Range(minRotation,maxRotation), Vector3.forward) * new Vector3(Speed, 0, 0);
+        }
         Spr.enabled = true;
     }
     private void MoveBullet()

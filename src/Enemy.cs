@@ -228,12 +228,11 @@ public class Enemy : MonoBehaviour {
         //drop weapon
         int chance = Random.Range (0, 100);
 
-        // The chance is 0-99 and the test is <=, so the real drop chance is WeaponDropRate+1
-        // percent.
-        if (chance <= WeaponDropRate) {
+        // The chance is 0-99, so WeaponDropRate is the drop chance in percent. No drop while every
+        // drop is already active.
+        if (chance < WeaponDropRate && System.Array.Exists (WeaponDrops, d => !d.activeInHierarchy)) {
             int index = Random.Range (0, WeaponDrops.Length);
-            // Picks again until it finds an inactive drop; this never ends if every drop is
-            // already active.
+            // Picks again until it finds an inactive drop.
             while (WeaponDrops [index].activeInHierarchy) {
                 index = Random.Range (0, WeaponDrops.Length);
             }

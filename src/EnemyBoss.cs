@@ -182,9 +182,8 @@ public class EnemyBoss : MonoBehaviour {
         //drop weapon
         int chance = Random.Range (0, 100);
 
-        // Same drop rule as Enemy: WeaponDropRate+1 percent, and a retry loop that hangs if every
-        // drop is active.
-        if (chance <= WeaponDropRate) {
+        // Same drop rule as Enemy: WeaponDropRate percent, and no drop while every drop is active.
+        if (chance < WeaponDropRate && System.Array.Exists (WeaponDrops, d => !d.activeInHierarchy)) {
             int index = Random.Range (0, WeaponDrops.Length);
             while (WeaponDrops [index].activeInHierarchy) {
                 index = Random.Range (0, WeaponDrops.Length);

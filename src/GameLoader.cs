@@ -53,9 +53,9 @@ public class GameLoader : MonoBehaviour {
 	            RateManager.Instance.Rated = false;
 	        }
 
-	        // DateTime.Parse throws on a missing or malformed string, which stops the rest of this
-	        // loading.
-	        RateManager.Instance.theFirstDate = DateTime.Parse (PlayerPrefs.GetString ("Date"));
+	        // A date written under another locale may not parse; it then reads as DateTime.MinValue
+	        // instead of stopping the rest of this loading.
+	        DateTime.TryParse (PlayerPrefs.GetString ("Date"), out RateManager.Instance.theFirstDate);
 	        RateManager.Instance.rateCount = PlayerPrefs.GetInt ("Rate");
 
 	        yield return null;

@@ -284,6 +284,7 @@ public class GameManager : MonoBehaviour
 		float rand = Random.Range(0f, 100f);
 		if (rand<Enemy0Rate)
 		{
+			if (Array.TrueForAll(Enemy_0, e => e.activeInHierarchy)) return;
 			int ind = Random.Range(0, Enemy_0.Length);
 			// Draws again until it finds a pooled enemy that is not already active.
 			while(Enemy_0[ind].activeInHierarchy)
@@ -295,6 +296,7 @@ public class GameManager : MonoBehaviour
 		}
 		else if (rand < Enemy0Rate + Enemy1Rate)
 		{
+			if (Array.TrueForAll(Enemy_1, e => e.activeInHierarchy)) return;
 			int ind = Random.Range(0, Enemy_1.Length);
 			while(Enemy_1[ind].activeInHierarchy)
 			{
@@ -305,6 +307,7 @@ public class GameManager : MonoBehaviour
 		}
 		else if (rand < Enemy0Rate + Enemy1Rate + Enemy2Rate)
 		{
+			if (Array.TrueForAll(Enemy_2, e => e.activeInHierarchy)) return;
 			int ind = Random.Range(0, Enemy_2.Length);
 			while(Enemy_2[ind].activeInHierarchy)
 			{
@@ -315,6 +318,7 @@ public class GameManager : MonoBehaviour
 		}
 		else if (rand < Enemy0Rate + Enemy1Rate + Enemy2Rate + Enemy3Rate)
 		{
+			if (Array.TrueForAll(Enemy_3, e => e.activeInHierarchy)) return;
 			int ind = Random.Range(0, Enemy_3.Length);
 			while(Enemy_3[ind].activeInHierarchy)
 			{

@@ -6,7 +6,7 @@ public class LaserBeam : MonoBehaviour
 	
 	public bool EnemyBullet;
 	
-	void OnTriggerEnter2D(Collider2D col) 
+	void OnTriggerStay2D(Collider2D col) 
 	{
 		if (!EnemyBullet)
 		{

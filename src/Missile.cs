@@ -56,11 +56,9 @@ public class Missile : MonoBehaviour
 			transform.position = TheEnemy.position + PlayerPos;
 			transform.rotation = Quaternion.Euler(new Vector3(0, 0, 180));
 		}
-		if (Homing)
-		{
-			StartCoroutine("InitiateTargeting");
-			Target = null;
-		}
+		// Homing or not, the missile drops and then fires; Move steers only a homing one.
+		StartCoroutine("InitiateTargeting");
+		Target = null;
 		
 	}
 	

@@ -26,9 +26,7 @@ public class PickupText : MonoBehaviour {
         while (true)
         {
             counter += Time.deltaTime;
-            // Slerp treats these as direction vectors from the origin, so the path can bend
-            // instead of running straight.
-            transform.position = Vector3.Slerp(StartPos, EndPos, counter / AnimateTime);
+            transform.position = Vector3.Lerp(StartPos, EndPos, counter / AnimateTime);
             TheText.color = Color.Lerp(StartColor, EndColor, counter / AnimateTime);
 
             if(counter >= AnimateTime)

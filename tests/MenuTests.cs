@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,19 @@ public class MenuTests
 		Assert.Equal("collect 300 coins (260 left)", MissionManager.Instance.CurrentMissions[1].TheText);
 		Assert.False(Play.Find("GameLoader").activeSelf);
 		Assert.False(RateManager.Instance.gameObject.activeSelf);
+
+		// Installed on 14 December in English, launched again after the phone was set to German.
+		CultureInfo locale = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			string date = new DateTime(2026, 12, 14).ToString();
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Play.Relaunch(() => PlayerPrefs.SetString("Date", date));
+			Assert.False(Play.Find("GameLoader").activeSelf);
+			Assert.Equal(321, GameManager.Instance.BestDistance);
+		}
+		finally { CultureInfo.CurrentCulture = locale; }
 	}
 
 	[Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -65,13 +66,16 @@ public static class Play
 	{
 		GameObject o = GameManager.Instance.Enemy_0[index];
 		Enemy e = o.GetComponent<Enemy>();
-		e.Speed = 0; e.VerticalSpeed = 0; e.Shooting = false; e.Health = health; e.MaxY = 0.25f; e.WeaponDropRate = -1;
+		e.Speed = 0; e.VerticalSpeed = 0; e.Shooting = false; e.Health = health; e.MaxY = 0.25f; e.WeaponDropRate = 0;
 		o.transform.position = Player.Instance.transform.position + new Vector3(dx, dy + 0.25f, 0);
 		o.SetActive(true);
 		return o;
 	}
 
 	public static GameObject Find(string name) => Engine.Find(name);
+
+	/// <summary>Fails instead of hanging when the action never returns.</summary>
+	public static void Ends(Action action) => Assert.True(Task.Run(action).Wait(5000), "never returned");
 
 	/// <summary>What the program prints while the action runs.</summary>
 	public static string Output(Action action)

@@ -34,7 +34,7 @@ public class RunTests
 		{
 			Ship.GetWeapon(n);
 			int kills = Data[0], byWeapon = Data[14 + n];
-			GameObject target = Play.Dummy(0, n == 5 ? 1 : 2, -0.2f);
+			GameObject target = Play.Dummy(0, n == 5 ? 1 : 2, -0.2f, n == 4 ? 20 : 0.5f);
 			Engine.Hold(0.8f, 0.5f, 2);
 			Assert.False(target.activeSelf, "weapon " + n);
 			Assert.Equal(kills + 1, Data[0]);
@@ -42,6 +42,13 @@ public class RunTests
 			foreach (Transform pool in Play.Find("PlayerShots").transform)
 				foreach (Transform shot in pool) shot.gameObject.SetActive(false);
 		}
+
+		Missile[] missiles = Ship.Weapons[3].GetComponent<Weapon>().Bullets[0].transform.Cast<Transform>()
+			.Select(holder => holder.Cast<Transform>().First().GetComponent<Missile>()).ToArray();
+		foreach (Missile m in missiles) m.Homing = false;
+		Ship.GetWeapon(3);
+		Engine.Hold(0.8f, 0.5f, 1);
+		Assert.Contains(missiles, m => m.gameObject.activeInHierarchy && m.transform.position.x > Ship.transform.position.x + 1);
 
 		Ship.GetWeapon(4);
 		Engine.Hold(0.8f, 0.5f, 2.5f);
@@ -91,6 +98,13 @@ public class RunTests
 			Engine.Run(0.5f);
 		}
 
+		foreach (GameObject e in Gm.Enemy_3) e.SetActive(true);
+		Gm.EnemySpawnDistance = Gm.EnemySpawnCounter = 3;
+		Play.Ends(Engine.Frame);
+		Assert.Equal(0, Gm.EnemySpawnCounter);
+		foreach (GameObject e in Gm.Enemy_3) e.SetActive(false);
+		Play.NoSpawns();
+
 		EnemyBoss boss = Gm.EnemyBoss[0].GetComponent<EnemyBoss>();
 		boss.gameObject.SetActive(true);
 		float x = boss.transform.position.x;
@@ -99,7 +113,9 @@ public class RunTests
 		Assert.True(AnyActive(boss.weaponScript.Bullets[0].transform));
 		int bosses = Data[23];
 		foreach (GameObject o in boss.Coins.Concat(boss.Explosions)) o.SetActive(false);
-		boss.GetDamage(1000, 0);
+		foreach (GameObject d in boss.WeaponDrops) d.SetActive(true);
+		boss.WeaponDropRate = 100;
+		Play.Ends(() => boss.GetDamage(1000, 0));
 		Assert.False(boss.gameObject.activeSelf);
 		Assert.Equal(bosses + 1, Data[23]);
 		Assert.Contains(boss.Explosions, e => e.activeSelf);
@@ -161,6 +177,12 @@ public class RunTests
 		Assert.Equal(2, Data[31]);
 		Assert.Equal(1, Data[5]);
 		Assert.NotEqual(0, Camera.main.transform.position.y);
+
+		Enemy c = Play.Dummy(2, 2, 1).GetComponent<Enemy>();
+		c.WeaponDropRate = 100;
+		foreach (GameObject d in c.WeaponDrops) d.SetActive(true);
+		Play.Ends(() => c.GetDamage(1, 0));
+		Assert.False(c.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -32,25 +32,11 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
 			t = Mathf.Clamp01(t);
 			return a + (b - a) * t;
-		}
-
-		/// <summary>Turns the direction by angle and blends the length, as directions from the origin.</summary>
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float ma = a.magnitude, mb = b.magnitude;
-			if (ma < 1e-5f || mb < 1e-5f) return Lerp(a, b, t);
-			Vector3 da = a / ma, db = b / mb;
-			float angle = MathF.Acos(Mathf.Clamp(Dot(da, db), -1f, 1f));
-			if (angle < 1e-4f) return Lerp(a, b, t);
-			Vector3 dir = (da * MathF.Sin((1 - t) * angle) + db * MathF.Sin(t * angle)) / MathF.Sin(angle);
-			return dir * (ma + (mb - ma) * t);
 		}
 
 		public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";

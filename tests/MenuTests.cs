@@ -159,20 +159,10 @@ public class MenuTests
 		Assert.True(Engine.quit);
 	}
 
-	static void OpenUpgrades(int money)
-	{
-		Play.Launch();
-		Play.Relaunch(() => PlayerPrefs.SetInt("Money", money));
-		Play.StartRun();
-		Play.ToMainMenu();
-		Engine.Tap("UpgradeShop");
-		Engine.Run(1.1f);
-	}
-
 	[Fact]
 	public void UpgradesRaiseTheLevelForTheirCostOrOpenTheCoinShop()
 	{
-		OpenUpgrades(2400);
+		Play.OpenUpgrades(2400);
 		int money = GameManager.Instance.Money;
 		Assert.True(Engine.Tap("Health"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Health"));
@@ -192,7 +182,7 @@ public class MenuTests
 	[Fact]
 	public void WeaponsShopBuysAndSelectsWeaponsAndKeepsNineLocked()
 	{
-		OpenUpgrades(30000);
+		Play.OpenUpgrades(30000);
 		Engine.Tap("BuyWeaponsButton");
 		Engine.Run(1.1f);
 		int money = GameManager.Instance.Money;
@@ -216,7 +206,7 @@ public class MenuTests
 
 	static void OpenCoinShop()
 	{
-		OpenUpgrades(0);
+		Play.OpenUpgrades(0);
 		Engine.Tap("ShopButton");
 		Engine.Run(1.1f);
 	}

@@ -58,6 +58,21 @@ public static class Play
 		Engine.Run(1);
 	}
 
+	/// <summary>Launches with that money (and any other saved change), plays a run and opens the upgrade menu.</summary>
+	public static void OpenUpgrades(int money, Action change = null)
+	{
+		Launch();
+		Relaunch(() =>
+		{
+			PlayerPrefs.SetInt("Money", money);
+			change?.Invoke();
+		});
+		StartRun();
+		ToMainMenu();
+		Engine.Tap("UpgradeShop");
+		Engine.Run(1.1f);
+	}
+
 	/// <summary>No random enemies from here on.</summary>
 	public static void NoSpawns() => GameManager.Instance.EnemySpawnDistance = 1e9f;
 

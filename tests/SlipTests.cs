@@ -7,12 +7,7 @@ public class SlipTests
 	[Fact]
 	public void BoughtHealthLevelKeepsTheLargerMaximumAfterANewLaunch()
 	{
-		Play.Launch();
-		Play.Relaunch(() => PlayerPrefs.SetInt("Money", 1000));
-		Play.StartRun();
-		Play.ToMainMenu();
-		Engine.Tap("UpgradeShop");
-		Engine.Run(1.1f);
+		Play.OpenUpgrades(1000);
 		Assert.True(Engine.Tap("Health"));
 
 		Play.Relaunch();
@@ -24,16 +19,10 @@ public class SlipTests
 	[Fact]
 	public void WeaponNineStaysLockedUntilZeroToEightAreOwnedWhateverTheMoney()
 	{
-		Play.Launch();
-		Play.Relaunch(() =>
+		Play.OpenUpgrades(1000000, () =>
 		{
-			PlayerPrefs.SetInt("Money", 1000000);
 			for (int i = 1; i < 8; i++) PlayerPrefs.SetInt("Weapon" + i, 1);
 		});
-		Play.StartRun();
-		Play.ToMainMenu();
-		Engine.Tap("UpgradeShop");
-		Engine.Run(1.1f);
 		Engine.Tap("BuyWeaponsButton");
 		Engine.Run(1.1f);
 		int money = GameManager.Instance.Money;

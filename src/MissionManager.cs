@@ -124,12 +124,12 @@ public class MissionManager : MonoBehaviour
         // leaves 6 - 1 - 2 - 3 = 0.
         int first = MissionTypes[CurrentMissions[0].MissionTypeIndex].MissionTypeNr;
         int second = MissionTypes[CurrentMissions[1].MissionTypeIndex].MissionTypeNr;
-        int thirst = MissionTypes[CurrentMissions[2].MissionTypeIndex].MissionTypeNr;
-        int boy = 6 - first - second - thirst;
+        int third = MissionTypes[CurrentMissions[2].MissionTypeIndex].MissionTypeNr;
+        int missingGroup = 6 - first - second - third;
         int typeIndex = UnityEngine.Random.Range(0, MissionTypes.Length);
         // Retries random picks until the group matches. This never ends if no type has
-        // MissionTypeNr equal to boy.
-        while (MissionTypes[typeIndex].MissionTypeNr != boy)
+        // MissionTypeNr equal to missingGroup.
+        while (MissionTypes[typeIndex].MissionTypeNr != missingGroup)
         {
             typeIndex = UnityEngine.Random.Range(0, MissionTypes.Length);
         }

@@ -116,9 +116,9 @@ public class Player : MonoBehaviour {
 		if(currentWeapon != defaultWeapon){
 			// The bar shows the bullets left out of MaxBulletCount; the default weapon always
 			// shows as full.
-			float ratio = weaponScript.MaxBulletCount;
-			float current = ratio-weaponScript.bulletCount;
-			WeaponBar.localScale = new Vector3(current/ratio,1,1);
+			float maxCount = weaponScript.MaxBulletCount;
+			float current = maxCount-weaponScript.bulletCount;
+			WeaponBar.localScale = new Vector3(current/maxCount,1,1);
 		}else{
 			WeaponBar.localScale = Vector3.one;
 		}

@@ -25,7 +25,7 @@ public class Explosion : MonoBehaviour {
 
 	void ExplodeParts(){
 		for(int i=0;i<Parts.Length;i++){
-			PartRigi[i].AddForce((Vector2)((Parts[i].transform.position - transform.position) * 100));
+			PartRigi[i].AddForce((Parts[i].transform.position - transform.position) * 100);
 		}
 	}
 

@@ -150,7 +150,7 @@ public class Missile : MonoBehaviour
 					direction = Target.transform.position - transform.position;
 					// Example: a target straight above gives 90°.
 					float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
-					var targetRotation = Quaternion.AngleAxis(angle - 0, Vector3.forward);
+					var targetRotation = Quaternion.AngleAxis(angle, Vector3.forward);
 					// Turns at most rotationAmount degrees per second toward the target.
 					transform.rotation = Quaternion.RotateTowards(transform.rotation, targetRotation, rotationAmount * Time.deltaTime);
 				}

@@ -22,11 +22,9 @@ public class PauseMenu : MonoBehaviour
         {
             for (int k = 0; k < Input.touches.Length; k++)
             {
+                // Its x and y also become the player's start point after Retry or Resume.
                 Vector3 wp = Camera.main.ScreenToWorldPoint(Input.GetTouch(k).position);
                 Vector2 touchPos = new Vector2(wp.x, wp.y);
-                // Same value as wp. Its x and y become the player's start point after Retry or
-                // Resume.
-                Vector3 playerPos = Camera.main.ScreenToWorldPoint(Input.GetTouch(k).position);
                 Collider2D hit = Physics2D.OverlapPoint(touchPos);
 
                 if (hit != null)
@@ -84,7 +82,7 @@ public class PauseMenu : MonoBehaviour
                             GameManager.Instance.ClearScene();
                             GameManager.Instance.InitiateGame();
                             Time.timeScale = 1;
-                            Player.Instance.StartPos = new Vector3(playerPos.x, playerPos.y, 0);
+                            Player.Instance.StartPos = new Vector3(wp.x, wp.y, 0);
                             Player.Instance.PlayerStart = Player.Instance.transform.position;
                             Player.Instance.EndPos = Player.Instance.StartPos;
                         }
@@ -98,7 +96,7 @@ public class PauseMenu : MonoBehaviour
                             PauseButton.SetActive(true);
                             GameManager.Instance.isPlaying = true;
                             Time.timeScale = oldTime;
-                            Player.Instance.StartPos = new Vector3(playerPos.x, playerPos.y, 0);
+                            Player.Instance.StartPos = new Vector3(wp.x, wp.y, 0);
                             Player.Instance.PlayerStart = Player.Instance.transform.position;
                             Player.Instance.EndPos = Player.Instance.StartPos;
                         }

@@ -54,7 +54,7 @@ public class UpgradeMenu : MonoBehaviour
 			{
 				// Every touch is tested; an action fires only on the Ended phase, so a held finger
 				// triggers once on release.
-				Vector3 pos = Camera.main.ScreenToWorldPoint((Vector3) Input.GetTouch(i).position);
+				Vector3 pos = Camera.main.ScreenToWorldPoint(Input.GetTouch(i).position);
 				Vector2 tPos = new Vector2(pos.x, pos.y);
 				Collider2D c = Physics2D.OverlapPoint(tPos);
 				if (c != null)

@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1-5 and 14-18: launch, loading, splash, rate prompt, a run's start and the menus.</summary>
+/// <summary>Launch, loading, splash, rate prompt, a run's start and the menus.</summary>
 public class MenuTests
 {
 	[Fact]

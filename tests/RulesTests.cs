@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the run's jobs rest on: spawn bands and speed ramps, and the damage paths.</summary>
+/// <summary>The rules a run rests on: spawn bands and speed ramps, and the damage paths.</summary>
 public class RulesTests
 {
 	[Theory]

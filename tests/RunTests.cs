@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 6-13 and 19: what happens during and at the end of a run.</summary>
+/// <summary>What happens during and at the end of a run.</summary>
 public class RunTests
 {
 	static GameManager Gm => GameManager.Instance;

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 5: the health upgrade after a launch, weapon 9's lock.</summary>
-public class SlipTests
+/// <summary>The health upgrade after a launch, weapon 9's lock.</summary>
+public class UpgradeTests
 {
 	[Fact]
 	public void BoughtHealthLevelKeepsTheLargerMaximumAfterANewLaunch()

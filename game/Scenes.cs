@@ -171,8 +171,8 @@ public static class Scenes
 		GameObject pauseButton = Button("PauseButton", null, 4.3f, 2.3f, false);
 
 		// Shared pools: explosions, coins, drops and their texts.
-		GameObject[] explosions = Pool("Explosions", area.transform, 8, (o, i) => Explosion(o, 0));
-		GameObject[] coins = Pool("Coins", area.transform, 40, (o, i) =>
+		GameObject[] explosions = Pool("Explosions", area.transform, 8, o => Explosion(o, 0));
+		GameObject[] coins = Pool("Coins", area.transform, 40, o =>
 		{
 			Sprite(o);
 			Coin c = o.AddComponent<Coin>();
@@ -375,10 +375,10 @@ public static class Scenes
 
 	static int WeaponCost(int weapon) => weapon == 0 ? 0 : weapon * 5000;
 
-	static GameObject[] Pool(string name, Transform parent, int count, Action<GameObject, int> make, bool active = false)
+	static GameObject[] Pool(string name, Transform parent, int count, Action<GameObject> make)
 	{
 		GameObject group = Obj(name, parent);
-		for (int i = 0; i < count; i++) make(Obj(name + "_" + i, group.transform, 0, 0, 0, active), i);
+		for (int i = 0; i < count; i++) make(Obj(name + "_" + i, group.transform, 0, 0, 0, false));
 		return Children(group.transform);
 	}
 
@@ -404,7 +404,7 @@ public static class Scenes
 		SoundManager sm = Obj("SoundManager").AddComponent<SoundManager>();
 		sm.SoundTypes = new Transform[15];
 		for (int type = 0; type < 15; type++)
-			sm.SoundTypes[type] = Pool("Sounds_" + type, sm.transform, 3, (o, i) =>
+			sm.SoundTypes[type] = Pool("Sounds_" + type, sm.transform, 3, o =>
 			{
 				Sound(o, 0.3f);
 				o.AddComponent<SoundPitch>();
@@ -438,7 +438,7 @@ public static class Scenes
 		p.ShieldObject.AddComponent<EnableSprite>().Spr = shieldFlash.Spr;
 		GameObject magnet = Obj("Magnet", o.transform);
 		Collider<CircleCollider2D>(magnet, MagnetLayer).radius = 1.5f;
-		p.Explosions = Pool("PlayerExplosions", area, 2, (e, i) => Explosion(e, 2));
+		p.Explosions = Pool("PlayerExplosions", area, 2, e => Explosion(e, 2));
 
 		GameObject shots = Obj("PlayerShots", area);
 		p.Weapons = new GameObject[10];
@@ -511,7 +511,7 @@ public static class Scenes
 		foreach (float angle in new[] { -15f, 0, 15f }) Shot(group.transform, 2, false, null, new Vector3(0.4f, 0, 0), angle, false);
 	}
 
-	static Transform Booms(Transform parent) => Pool("MissileExplosions", parent, 2, (e, i) => Explosion(e, 0))[0].transform.parent;
+	static Transform Booms(Transform parent) => Pool("MissileExplosions", parent, 2, e => Explosion(e, 0))[0].transform.parent;
 
 	static void MissileHolder(Transform pool, bool enemyShot, Transform enemy, float speed, Transform explosions)
 	{

@@ -121,9 +121,7 @@ public class MenuTests
 		Assert.Equal(0, GameManager.Instance.Coins);
 		Assert.InRange(GameManager.Instance.Distance, 0.1f, 1);
 		Engine.Run(8);
-		bool planet = false;
-		foreach (Transform p in Play.Find("PlanetGroup").transform) planet |= p.gameObject.activeSelf;
-		Assert.True(planet);
+		Assert.True(Play.AnyActive(Play.Find("PlanetGroup").transform));
 	}
 
 	[Fact]
@@ -180,7 +178,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void WeaponsShopBuysAndSelectsWeaponsAndKeepsNineLocked()
+	public void WeaponsShopBuysAndSelectsWeaponsOrOpensTheCoinShop()
 	{
 		Play.OpenUpgrades(30000);
 		Engine.Tap("BuyWeaponsButton");

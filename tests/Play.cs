@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
@@ -88,6 +89,9 @@ public static class Play
 	}
 
 	public static GameObject Find(string name) => Engine.Find(name);
+
+	/// <summary>Whether any child of the group is switched on.</summary>
+	public static bool AnyActive(Transform group) => group.Cast<Transform>().Any(t => t.gameObject.activeSelf);
 
 	/// <summary>Fails instead of hanging when the action never returns.</summary>
 	public static void Ends(Action action) => Assert.True(Task.Run(action).Wait(5000), "never returned");

@@ -17,8 +17,6 @@ public class RunTests
 		Play.NoSpawns();
 	}
 
-	static bool AnyActive(Transform group) => group.Cast<Transform>().Any(t => t.gameObject.activeSelf);
-
 	[Fact]
 	public void DragSteersInsideTheScreenAndEachWeaponFiresItsOwnShotsAtWhatItReaches()
 	{
@@ -89,7 +87,7 @@ public class RunTests
 			for (int i = 0; i < 250 && Ship.currentHealth == Ship.Health; i++)
 			{
 				Engine.Frame();
-				fired |= w.Laser ? w.Beam.activeSelf : AnyActive(w.Bullets[0].transform);
+				fired |= w.Laser ? w.Beam.activeSelf : Play.AnyActive(w.Bullets[0].transform);
 			}
 			Assert.True(fired, "type " + type);
 			Assert.True(Ship.currentHealth < Ship.Health, "type " + type);
@@ -110,7 +108,7 @@ public class RunTests
 		float x = boss.transform.position.x;
 		Engine.Run(1);
 		Assert.True(boss.transform.position.x < x);
-		Assert.True(AnyActive(boss.weaponScript.Bullets[0].transform));
+		Assert.True(Play.AnyActive(boss.weaponScript.Bullets[0].transform));
 		int bosses = Data[23];
 		foreach (GameObject o in boss.Coins.Concat(boss.Explosions)) o.SetActive(false);
 		foreach (GameObject d in boss.WeaponDrops) d.SetActive(true);
@@ -195,7 +193,7 @@ public class RunTests
 		Play.Dummy(0, 0.9f, 0.6f, 100);
 		Engine.Frame();
 		Assert.Equal(1, Data[26]);
-		Assert.True(AnyActive(Play.Find("NearMissIndicators").transform));
+		Assert.True(Play.AnyActive(Play.Find("NearMissIndicators").transform));
 		Assert.True(SoundManager.Instance.NearMissSound.isPlaying);
 
 		Drop("Shield", Ship.transform.position);
@@ -346,11 +344,11 @@ public class RunTests
 	{
 		QuietRun();
 		Engine.Hold(0.8f, 0.5f, 0.3f);
-		Assert.True(AnyActive(Pool(0)));
+		Assert.True(Play.AnyActive(Pool(0)));
 		Play.Dummy(0, 2, 1).GetComponent<Enemy>().Die();
-		Assert.True(AnyActive(Pool(10)));
+		Assert.True(Play.AnyActive(Pool(10)));
 		Drop("Double Gun", Ship.transform.position);
-		Assert.True(AnyActive(Pool(12)));
+		Assert.True(Play.AnyActive(Pool(12)));
 
 		Drop("Slow Motion", Ship.transform.position);
 		Engine.Run(1);
